@@ -1,0 +1,12 @@
+namespace BelraVex.ObmeRix
+{
+    /// <summary>
+    /// Preprocessor choices offered as options.
+    /// </summary>
+    public enum PreprocessorOptions
+    {
+        VisualCPP,
+        Clang,
+        VisualCPPAfterClang
+    }
+}
