@@ -236,7 +236,7 @@ namespace BelraVex.ObmeRix
             // Each enabled analysis adds its own flag. C# specific flags such as
             // DisableOPAnalysisCs do not take part here.
             return
-                (settings.Disable64BitAnalysis ? AnalyzerMode.None : AnalyzerMode.C64) |
+                (settings.Disable64BitAnalysis ? AnalyzerMode.None : AnalyzerMode.Viva64) |
                 (settings.DisableGAAnalysis ? AnalyzerMode.None : AnalyzerMode.GA) |
                 (settings.DisableOPAnalysis ? AnalyzerMode.None : AnalyzerMode.OP) |
                 (settings.DisableCSAnalysis ? AnalyzerMode.None : AnalyzerMode.CS) |

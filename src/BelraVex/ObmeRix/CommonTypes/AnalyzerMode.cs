@@ -9,6 +9,11 @@ namespace BelraVex.ObmeRix.CommonTypes
     public enum AnalyzerMode
     {
         /// <summary>
+        /// No analysis
+        /// </summary>
+        None = 0,
+
+        /// <summary>
         /// 64-bit error detection
         /// </summary>
         Viva64 = 1 << 0,
@@ -47,5 +52,10 @@ namespace BelraVex.ObmeRix.CommonTypes
         /// OWASP analysis
         /// </summary>
         OWASP = 1 << 7,
+
+        /// <summary>
+        /// Every analysis is disabled; no combination of the flags above gives this value
+        /// </summary>
+        DoNothing = 1 << 8,
     };
 }
