@@ -217,6 +217,10 @@ namespace BelraVex.ObmeRix
             // start out shared with the original.
             var copy = MemberwiseClone() as ApplicationSettings;
 
+            // The arrays get storage of their own before their items are copied.
+            copy.Filters = new string[Filters.Length];
+            copy.FileMasks = new string[FileMasks.Length];
+            copy.PathMasks = new string[PathMasks.Length];
             Filters.CopyTo(copy.Filters, 0);
             FileMasks.CopyTo(copy.FileMasks, 0);
             PathMasks.CopyTo(copy.PathMasks, 0);
