@@ -39,6 +39,45 @@ namespace ObviTo.Tests
 		}
 
 		[Fact]
+		public void SettingsSavedByABareFileNameGoToTheCurrentFolder()
+		{
+			string previous = Directory.GetCurrentDirectory();
+			string directory = TestReports.NewDirectory();
+			Directory.SetCurrentDirectory(directory);
+			try
+			{
+				SettingsUtils.SaveSettings("Settings.xml", new ApplicationSettings { UserName = "bare" });
+			}
+			finally
+			{
+				Directory.SetCurrentDirectory(previous);
+			}
+			ApplicationSettings loaded = null;
+
+			Assert.Null(SettingsUtils.DeserializeSettingsFile(Path.Combine(directory, "Settings.xml"), ref loaded));
+			Assert.Equal("bare", loaded.UserName);
+		}
+
+		[Fact]
+		public void LicFileHoldsUserAndSerialAndGoesWhenEitherIsEmpty()
+		{
+			string path = Path.Combine(TestReports.NewDirectory(), "Settings.lic");
+			var settings = new ApplicationSettings { UserName = "user", SerialNumber = "serial" };
+
+			settings.GenerateLicFile(path);
+			Assert.Equal(new[] { "user", "serial" }, File.ReadAllLines(path));
+
+			var written = new DateTime(2020, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+			File.SetLastWriteTimeUtc(path, written);
+			settings.GenerateLicFile(path);
+			Assert.Equal(written, File.GetLastWriteTimeUtc(path));
+
+			settings.SerialNumber = string.Empty;
+			settings.GenerateLicFile(path);
+			Assert.False(File.Exists(path));
+		}
+
+		[Fact]
 		public void MalformedSettingsFileComesBackAsError()
 		{
 			string path = Path.Combine(TestReports.NewDirectory(), "Settings.xml");

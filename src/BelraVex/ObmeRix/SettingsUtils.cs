@@ -78,8 +78,8 @@ namespace BelraVex.ObmeRix
 
             var folder = Path.GetDirectoryName(settingsPath);
 
-            // Path.GetDirectoryName may return an empty string for a bare file name.
-            if (!Directory.Exists(folder))
+            // A bare file name has no folder part: it is saved in the current folder.
+            if (!string.IsNullOrEmpty(folder) && !Directory.Exists(folder))
             {
                 Directory.CreateDirectory(folder);
             }
