@@ -84,6 +84,8 @@ namespace ObviTo.Tests
 			Assert.True(positions.CompareTo(prefix) > 0);
 			Assert.True(new SourceFilePositions { new SourceFilePosition("a", 9) }.CompareTo(positions) > 0);
 			Assert.Equal("a.cpp(5)", new SourceFilePosition("|?|/src/a.cpp", 5).ToString());
+			Assert.Equal("a(1)|a(5)|b(2)", positions.ToString());
+			Assert.Equal("a(1)", prefix.ToString());
 		}
 
 		[Fact]

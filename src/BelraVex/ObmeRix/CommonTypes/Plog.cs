@@ -257,8 +257,7 @@ namespace BelraVex.ObmeRix.CommonTypes {
 		}
 
 		public override string ToString() {
-			var skipped = _positions.Skip(1);
-			return string.Join<SourceFilePosition>("|", skipped);
+			return string.Join<SourceFilePosition>("|", _positions);
 		}
 
 		public override int GetHashCode() {
