@@ -54,12 +54,12 @@ namespace BelraVex.ObmeRix.CommonTypes
         }
 
         /// <summary>
-        /// Hashes FilePath with its default case-sensitive hash while Equals may ignore case, so
-        /// two equal positions can hash differently; a null FilePath throws here.
+        /// Hashes FilePath with the same path comparison that Equals uses, so equal positions hash
+        /// alike; a null FilePath throws here.
         /// </summary>
         public override int GetHashCode()
         {
-            return FilePath.GetHashCode() ^ LineNumber.GetHashCode();
+            return StringComparer.FromComparison(EnvironmentUtils.OSDependentPathComparisonOption).GetHashCode(FilePath) ^ LineNumber.GetHashCode();
         }
 
         public override string ToString()
