@@ -145,11 +145,16 @@ namespace BelraVex.ObmeRix.CommonTypes
         }
 
         /// <summary>
-        /// A null result from the serializer, such as for empty input, throws here before any
-        /// checks run.
+        /// A null result from the serializer, such as for empty input, is reported as a
+        /// serialization error before any checks run.
         /// </summary>
         private static JsonEvbenorReport ValidateWarningsConfigurationIndexes(JsonEvbenorReport jsonEvbenorReport)
         {
+            if (jsonEvbenorReport == null)
+            {
+                throw new JsonSerializationException("The report holds no JSON object.");
+            }
+
             if (jsonEvbenorReport.AnalysisConfigurations?.Count > 0)
             {
                 ValidateConfigIndices(jsonEvbenorReport);
