@@ -121,8 +121,8 @@ namespace BelraVex.ObmeRix
             // Attempts five times if we are NOT able to open the settings file
             // We might not be able to due to file being blocked by somebody else
             var attempsLeft = 0;
-            // The counter starts at 0 and may reach 4, so the file is read up to five times. The
-            // retries have no delay between them.
+            // The counter starts at 0 and may reach 4, so the file is read up to five times, with a
+            // short pause before each retry.
             const int maxNumberOfAttemps = 4;
             while (true)
             {
@@ -182,6 +182,7 @@ namespace BelraVex.ObmeRix
                     if (attempsLeft < maxNumberOfAttemps) // to catch errors caused by antivirus, e.g. IOException or UnauthorizedAccessException
                     {
                         attempsLeft++;
+                        Thread.Sleep(100);
                         continue;
                     }
 
