@@ -91,7 +91,7 @@ namespace BelraVex.ObmeRix
 			}
 		}
 
-		public List<ErrorInfo> GetBestWarnings(int count = 10)
+		public List<ErrorInfo> GetBestWarnings(int count = BestWarningsCountAfterFiltration)
 		{
 			if (warningsDictionary.Count == 0)
 				return new List<ErrorInfo>();

@@ -536,7 +536,7 @@ namespace BelraVex.ObmeRix.CommonTypes
             BuildConfiguration = buildConfiguration;
             // Every instance built through this constructor gets the same fixed version string, so
             // configurations that differ only in version come only from deserialized data.
-            EVBENORVersion = "8.01.0.0";
+            EVBENORVersion = VersionInfo.Current;
         }
 
         #region Implementation of IEquatable<T>

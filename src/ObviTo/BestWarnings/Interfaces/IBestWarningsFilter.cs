@@ -1,3 +1,4 @@
+using BelraVex.ObmeRix;
 using ObviTo.AnalyzerWarning.Interfaces;
 using System.Collections.Generic;
 
@@ -9,6 +10,6 @@ namespace ObviTo.BestWarnings.Interfaces
                                     /// Omitting the count asks for 10. The default is compiled into
                                     /// callers.
                                     /// </summary>
-                                    IEnumerable<IAnalyzerWarning> FilterBestWarnings(int warningsCount = 10);
+                                    IEnumerable<IAnalyzerWarning> FilterBestWarnings(int warningsCount = BestWarningsManager.BestWarningsCountAfterFiltration);
                                 }
 }
