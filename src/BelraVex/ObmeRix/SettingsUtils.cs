@@ -161,14 +161,14 @@ namespace BelraVex.ObmeRix
                         // collected, and these become the field names that MergeFrom uses.
                         foreach (var xmlNode in xDoc.ChildNodes)
                         {
-                            if (xmlNode is XmlNode
-                                && ((XmlNode) xmlNode).Name.Equals(typeof(ApplicationSettings).Name))
+                            if (xmlNode is XmlNode rootNode
+                                && rootNode.Name.Equals(typeof(ApplicationSettings).Name))
                             {
-                                foreach (var settingsUnit in ((XmlNode) xmlNode).ChildNodes)
+                                foreach (var settingsUnit in rootNode.ChildNodes)
                                 {
-                                    if (settingsUnit is XmlNode)
+                                    if (settingsUnit is XmlNode settingsNode)
                                     {
-                                        specifiedXmlSettings.Add(((XmlNode) settingsUnit).Name);
+                                        specifiedXmlSettings.Add(settingsNode.Name);
                                     }
                                 }
                             }

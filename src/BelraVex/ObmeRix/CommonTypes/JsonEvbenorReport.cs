@@ -50,8 +50,7 @@ namespace BelraVex.ObmeRix.CommonTypes
         {
             int? val = provider.GetValue(target) as int?;
 
-            // The underlying getter is called a second time on line 142, so it must have no side
-            // effects.
+            // The underlying getter is called a second time below, so it must have no side effects.
             if (val.HasValue && val is 0)
             {
                 return defaultValue;
@@ -184,8 +183,7 @@ namespace BelraVex.ObmeRix.CommonTypes
         {
             var warning = new Warning(errorInfo);
             IAnalysisConfigurationContainable containable = errorInfo;
-            int index = AnalysisConfigurations?.IndexOf(containable.AnalysisConfiguration) ?? DefaultConfigIdx;
-            warning.ConfigIdx = index == DefaultConfigIdx ? DefaultConfigIdx : index;
+            warning.ConfigIdx = AnalysisConfigurations?.IndexOf(containable.AnalysisConfiguration) ?? DefaultConfigIdx;
             Warnings.Add(warning);
         }
 
