@@ -120,10 +120,10 @@ namespace BelraVex.ObmeRix
             
             // Attempts five times if we are NOT able to open the settings file
             // We might not be able to due to file being blocked by somebody else
-            var attempsLeft = 0;
+            var retryCount = 0;
             // The counter starts at 0 and may reach 4, so the file is read up to five times, with a
             // short pause before each retry.
-            const int maxNumberOfAttemps = 4;
+            const int maxRetryCount = 4;
             while (true)
             {
                 try
@@ -179,9 +179,9 @@ namespace BelraVex.ObmeRix
                 }
                 catch (Exception e)
                 {
-                    if (attempsLeft < maxNumberOfAttemps) // to catch errors caused by antivirus, e.g. IOException or UnauthorizedAccessException
+                    if (retryCount < maxRetryCount) // to catch errors caused by antivirus, e.g. IOException or UnauthorizedAccessException
                     {
-                        attempsLeft++;
+                        retryCount++;
                         Thread.Sleep(100);
                         continue;
                     }

@@ -816,10 +816,10 @@ namespace BelraVex.ObmeRix.CommonTypes
 
             StringComparison stringComparisonOption = AnalysisConfiguration.CompartionOption;
 
-            int osComaprsion = string.Compare(OS, other.OS, stringComparisonOption);
-            if (osComaprsion != 0)
+            int osComparison = string.Compare(OS, other.OS, stringComparisonOption);
+            if (osComparison != 0)
             {
-                return osComaprsion;
+                return osComparison;
             }
 
             int archComparison = string.Compare(Arch, other.Arch, stringComparisonOption);

@@ -287,16 +287,16 @@ namespace BelraVex.ObmeRix.CommonTypes {
 			int minPositionsCount = Math.Min(this.Count, right.Count);
 
 			for (int posIdx = 0; posIdx < minPositionsCount; posIdx++) {
-				int fileNameCompareResult = string.Compare(this[posIdx].FilePath, right[posIdx].FilePath, EnvironmentUtils.OSDependentPathComparisonOption);
+				int compareResult = string.Compare(this[posIdx].FilePath, right[posIdx].FilePath, EnvironmentUtils.OSDependentPathComparisonOption);
 				
-				if (fileNameCompareResult != 0) {
-					return fileNameCompareResult;
+				if (compareResult != 0) {
+					return compareResult;
 				}
 
-				fileNameCompareResult = this[posIdx].LineNumber.CompareTo(right[posIdx].LineNumber);
+				compareResult = this[posIdx].LineNumber.CompareTo(right[posIdx].LineNumber);
 
-				if (fileNameCompareResult != 0) {
-					return fileNameCompareResult;
+				if (compareResult != 0) {
+					return compareResult;
 				}
 			}
 
